@@ -88,6 +88,14 @@ static class Game
         Player._self.ReStartAI();
     }
 
+    /// <summary>Into a run with no traffic and no fuel drain, so each change of fuel is the one tested.</summary>
+    public static void DriveAlone()
+    {
+        Drive();
+        ClearTraffic();
+        Player.player_car.GetComponent<Car>().Oil_cut = 0;
+    }
+
     /// <summary>A pooled object set active at a place, as the game's managers do.</summary>
     public static GameObject Place(string name, Vector3 position, float yaw = 0)
     {

@@ -201,18 +201,22 @@ public class JobTests
         Assert.True(UI._yellow[lit - 1].active);
     }
 
+    /// <summary>A traffic car on the centre line ahead of the player, driving along (1) or oncoming (-1).</summary>
+    static AI Traffic(string name, float ahead, int direction)
+    {
+        AI ai = Game.Place(name, new Vector3(0, 0.5f, CarTransform.position.z + ahead), direction < 0 ? 180 : 0).GetComponent<AI>();
+        ai.directionAi = direction;
+        ai.x_Ai_n = 0;
+        return ai;
+    }
+
     [Fact]
     public void AStrongerCarKnocksTrafficOutForFuelAndCoinsAndAWeakerOneLosesFuel()
     {
         Game.Start();
-        Game.Drive();
-        Game.ClearTraffic();
-        Player.player_car.GetComponent<Car>().Oil_cut = 0;
+        Game.DriveAlone();
         PlayerLife.life = 500;
-        GameObject traffic = Game.Place("AI_1", new Vector3(0, 0.5f, CarTransform.position.z + 15));
-        AI ai = traffic.GetComponent<AI>();
-        ai.directionAi = 1;
-        ai.x_Ai_n = 0;
+        AI ai = Traffic("AI_1", 15, 1);
         Game.RunUntil(() => ai.Boom_tag, 2);
         Assert.Equal(550, PlayerLife.life);
         Game.Run(0.6f);
@@ -225,14 +229,9 @@ public class JobTests
 
         PlayerPrefs.SetString("CarModel2", "car2|2|2|2|2|750|1");
         Game.Start(keepPrefs: true);
-        Game.Drive();
-        Game.ClearTraffic();
-        Player.player_car.GetComponent<Car>().Oil_cut = 0;
+        Game.DriveAlone();
         PlayerLife.life = 500;
-        traffic = Game.Place("AI_2", new Vector3(0, 0.5f, CarTransform.position.z + 40), 180);
-        ai = traffic.GetComponent<AI>();
-        ai.directionAi = -1;
-        ai.x_Ai_n = 0;
+        ai = Traffic("AI_2", 40, -1);
         Game.RunUntil(() => PlayerLife.life != 500, 3);
         Assert.Equal("PlayerCar_2", Player.player_car.name);
         Assert.Equal(400, PlayerLife.life);
@@ -243,9 +242,7 @@ public class JobTests
     public void AnObstacleCostsFuelOnceUntilResetAndABusSendsTheCarBack()
     {
         Game.Start();
-        Game.Drive();
-        Game.ClearTraffic();
-        Player.player_car.GetComponent<Car>().Oil_cut = 0;
+        Game.DriveAlone();
         PlayerLife.life = 500;
         float z = CarTransform.position.z;
         GameObject piece = Game.Place("Road_2_1", new Vector3(0, 0, z + 20));
@@ -276,9 +273,7 @@ public class JobTests
     public void PassingAStationWhileLaggingTheRoadRefuelsOnceAndRestartsTheProgressBar()
     {
         Game.Start();
-        Game.Drive();
-        Game.ClearTraffic();
-        Player.player_car.GetComponent<Car>().Oil_cut = 0;
+        Game.DriveAlone();
         RoadManager.instance.ROAD_hasPass = 6;
         RoadManager.instance.Victory_Time_road = 1;
         PlayerLife.life = 300;
