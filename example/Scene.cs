@@ -150,7 +150,7 @@ public static class Scene
             {
                 var bus = Make(side, root, Vector3.zero);
                 bus.AddComponent<Bus>();
-                Box(bus, new Vector3(0, 1.5f, 0), new Vector3(16, 3, 3));
+                Box(bus, new Vector3(0, 1.5f, 0), new Vector3(10, 3, 3));
             }
         }
         if (category == 1 && number < 3)

@@ -47,24 +47,6 @@ static class Game
         Assert.Equal(0, Engine.exceptions);
     }
 
-    /// <summary>Drives as a player would: tilts to the half of the road that no bus ahead blocks.</summary>
-    public static void Steer(float seconds)
-    {
-        for (int i = 0; i < seconds / Time.deltaTime; i++)
-        {
-            Vector3 car = Player.player_car.transform.position;
-            float target = car.x;
-            foreach (GameObject road in GameObject.FindGameObjectsWithTag("Road_1"))
-                foreach (Transform bus in road.transform)
-                    if (bus.name.StartsWith("Bus") && bus.gameObject.active && bus.position.z > car.z && bus.position.z < car.z + 60)
-                        target = bus.position.x < 0 ? 10 : -10;
-            Input.acceleration = new Vector3(Math.Clamp((target - car.x) / 5, -1f, 1f), 0, 0);
-            Engine.Step();
-        }
-        Input.acceleration = Vector3.zero;
-        Assert.Equal(0, Engine.exceptions);
-    }
-
     public static void Click(string message)
     {
         Program.Click(message);

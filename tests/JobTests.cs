@@ -186,10 +186,13 @@ public class JobTests
         Input.acceleration = new Vector3(-0.5f, 0, 0);
         Game.Run(1);
         Assert.InRange(CarTransform.position.x, -11f, -9f);
-        Game.Steer(3);
+        Input.acceleration = new Vector3(0.5f, 0, 0);
+        Game.Run(1);
+        Input.acceleration = Vector3.zero;
+        Game.Run(2);
         Assert.False(first.active);
         Assert.Same(ObjectPool.self.transform, first.transform.parent);
-        Game.Steer(21);
+        Game.Run(21);
         Assert.InRange(Player.P_distance, 480f, 520f);
         Assert.Equal(1, RoadManager.instance.RoadCate);
         Assert.Equal(9, new[] { "Road_1", "Road_2" }.Sum(t => GameObject.FindGameObjectsWithTag(t).Length));
@@ -267,6 +270,10 @@ public class JobTests
         Game.RunUntil(() => Player.gameState == Constant.State_Normal, 1.1f);
         Assert.Equal(0f, CarTransform.position.x);
         Assert.Equal(hitZ - 20, CarTransform.position.z, 1);
+        Game.Run(2);
+        Assert.Equal(Constant.State_Normal, Player.gameState);
+        Assert.Equal(100, PlayerLife.life);
+        Assert.True(CarTransform.position.z > hitZ + 10);
     }
 
     [Fact]
