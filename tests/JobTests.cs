@@ -200,8 +200,8 @@ public class JobTests
         Assert.InRange(int.Parse(UI.scoreLabel.text), (int)Player.P_distance - 30, (int)Player.P_score);
         Assert.Equal(Player.P_coin.ToString(), UI.coinLabel.text);
         Assert.InRange(UI.Life.fillAmount, 0.1f, 1f);
-        int lit = (int)(20f * RoadManager.instance.ROAD_hasPass / 20);
-        Assert.True(UI._yellow[lit - 1].active);
+        // The first stretch is Roads_NUM[0] = 20 pieces, one segment each.
+        Assert.True(UI._yellow[RoadManager.instance.ROAD_hasPass - 1].active);
     }
 
     /// <summary>A traffic car on the centre line ahead of the player, driving along (1) or oncoming (-1).</summary>
