@@ -132,17 +132,22 @@ public static class Scene
     }
 
     /// <summary>
-    /// Road_(category+1)_(number+1): 40 long along +z around its root, star 20 behind and end 20
-    /// ahead, a surface 32 wide with its top at y 0, named JYZ on a category's closing piece.
+    /// Road_(category+1)_(number+1): 40 long along +z, a surface 32 wide with its top at y 0, named
+    /// JYZ on a category's closing piece. RoadManager lays each piece from its own star, so a piece
+    /// that is scaled or mirrored stays joined only when star and end lie 20 either side of its
+    /// root. The bus piece, never scaled, has its root 2 short of its end instead: buses stand 9
+    /// behind the root, so a car put back 20 after hitting one is still on this piece and
+    /// SmoothFollow counts no piece twice.
     /// </summary>
     static GameObject RoadPiece(int category, int number)
     {
         var root = Engine.Prefab(Make("Road_" + (category + 1) + "_" + (number + 1), null, Vector3.zero, "Road_" + (category + 1)));
         root.AddComponent<SmoothMove>();
-        Make("star", root, new Vector3(0, 0, -20));
-        Make("end", root, new Vector3(0, 0, 20));
+        float shift = category == 0 && number == 1 ? -18 : 0;
+        Make("star", root, new Vector3(0, 0, shift - 20));
+        Make("end", root, new Vector3(0, 0, shift + 20));
         var surface = Make(number == 3 ? "JYZ" : "Surface", root, Vector3.zero, "Road");
-        Box(surface, new Vector3(0, -0.5f, 0), new Vector3(32, 1, 40));
+        Box(surface, new Vector3(0, -0.5f, shift), new Vector3(32, 1, 40));
         surface.AddComponent<ColliderFriction>().frictionValue = 1f;
         if (category == 0 && number == 1)
         {
