@@ -259,17 +259,24 @@ public class JobTests
         Game.Run(2);
         Assert.Equal(300, PlayerLife.life);
 
-        z = CarTransform.position.z;
-        GameObject road = Game.Place("Road_1_2", new Vector3(0, 0, z + 40));
+        // A bus piece takes the place of the next piece laid, as UpdateRoad lays one.
+        GameObject laid = GameObject.FindGameObjectsWithTag("Road_1").Where(r => r.transform.FindChild("star").position.z > CarTransform.position.z + 20).OrderBy(r => r.transform.position.z).First();
+        GameObject road = Game.Place("Road_1_2", laid.transform.FindChild("star").position + RoadManager.roadPos[1]);
+        RoadManager.instance.SetInfo(road, 0, 1, laid.GetComponent<SmoothMove>().index);
+        ObjectPool.self.addObject(laid);
         road.transform.FindChild("Bus_L").gameObject.SetActiveRecursively(false);
         road.transform.FindChild("Bus_R").localPosition = new Vector3(8, 0, -9);
-        CarTransform.position = new Vector3(4, 0, z);
+        CarTransform.position = new Vector3(4, 0, CarTransform.position.z);
         Game.RunUntil(() => Player.gameState == Constant.State_Reset, 4);
         Assert.Equal(100, PlayerLife.life);
         float hitZ = CarTransform.position.z;
+        int passed = RoadManager.instance.ROAD_hasPass;
         Game.RunUntil(() => Player.gameState == Constant.State_Normal, 1.1f);
         Assert.Equal(0f, CarTransform.position.x);
         Assert.Equal(hitZ - 20, CarTransform.position.z, 1);
+        // Put back on the bus piece itself, the car counts no piece twice.
+        Game.RunUntil(() => CarTransform.position.z > hitZ, 2);
+        Assert.Equal(passed, RoadManager.instance.ROAD_hasPass);
         Game.Run(2);
         Assert.Equal(Constant.State_Normal, Player.gameState);
         Assert.Equal(100, PlayerLife.life);
