@@ -56,6 +56,7 @@ public class PlayerLife : MonoBehaviour {
             Player.savePlayerCoin();
             Player.P_score = 0;
             Player.P_coin = 0;
+            Player.P_other = 0;
             Player.P_distance = 0;
             Player.P_time = 0f;
             Player.gameState = Constant.State_Gameover;

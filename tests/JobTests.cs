@@ -349,6 +349,7 @@ public class JobTests
         Game.Drive();
         Game.ClearTraffic();
         Player.P_coin = 3;
+        Player.P_other = 2;
         PlayerLife.life = 10;
         Game.Run(1.02f);
         Assert.Equal(Constant.State_Gameover, Player.gameState);
@@ -364,6 +365,7 @@ public class JobTests
         Assert.Equal(Constant.State_Ready, Player.gameState);
         Game.Run(3.1f);
         Assert.Equal(Constant.State_Normal, Player.gameState);
+        Assert.Equal(Player.P_distance, Player.P_score);
         PlayerLife.life = 10;
         Game.Run(1.02f);
         Assert.Equal(Constant.State_Gameover, Player.gameState);
