@@ -13,8 +13,7 @@ public class GoldSprite : MonoBehaviour {
 	/// <summary>
 	/// Target is a quarter across and near the top, so it scales with resolution.
 	/// </summary>
-	Vector2 targetPoint = new Vector2(Screen.width - 0.75f*Screen.width,
-	                                  Screen.height - 0.041666668f*Screen.height);
+	Vector2 targetPoint;
 	                                  
 	void Start () {
 		curPoint = new Vector2(transform.position.x,transform.position.y);
@@ -22,6 +21,8 @@ public class GoldSprite : MonoBehaviour {
 	}
 	
 	void Update(){
+		targetPoint = new Vector2(Screen.width - 0.75f*Screen.width,
+		                          Screen.height - 0.041666668f*Screen.height);
 		// Destroyed once within 15 pixels of the target.
 		if(Vector2.Distance(curPoint,targetPoint) <= 15){			
 			Destroy(gameObject);

@@ -12,7 +12,7 @@ public class OilSprite : MonoBehaviour {
 	/// The target sits 10% in from the right edge and about 5.2% down from the top, in GUI units
 	/// measured from the bottom left.
 	/// </summary>
-	private Vector2 targetPoint = new Vector2 (Screen.width - 0.1f * Screen.width, Screen.height - 0.052083332f * Screen.height);
+	private Vector2 targetPoint;
 	
 	void Start () {
 		curPoint = new Vector2 (this.transform.position.x, this.transform.position.y);
@@ -20,6 +20,7 @@ public class OilSprite : MonoBehaviour {
 	}
 	
 	void Update () {
+		targetPoint = new Vector2 (Screen.width - 0.1f * Screen.width, Screen.height - 0.052083332f * Screen.height);
 		if (Vector2.Distance (curPoint, targetPoint) <= 15f) {
 			Destroy (gameObject);
 		}
