@@ -81,10 +81,10 @@ public class AI : MonoBehaviour {
 			this.disRest();
 			this.Yan();
 			if (rate_tag == 1){
-				transform.rotation=Quaternion.Lerp(transform.rotation,Quaternion.Euler(transform.rotation.x,transform.rotation.y,-180),Time.deltaTime*2);
+				transform.rotation=Quaternion.Lerp(transform.rotation,Quaternion.Euler(transform.rotation.eulerAngles.x,transform.rotation.eulerAngles.y,-180),Time.deltaTime*2);
 			}
 			if (rate_tag == 2){
-				transform.rotation=Quaternion.Lerp(transform.rotation,Quaternion.Euler(transform.rotation.x,transform.rotation.y,180),Time.deltaTime*2);
+				transform.rotation=Quaternion.Lerp(transform.rotation,Quaternion.Euler(transform.rotation.eulerAngles.x,transform.rotation.eulerAngles.y,180),Time.deltaTime*2);
 			}
 		}
 	} 
@@ -228,8 +228,7 @@ public class AI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Restores pooled defaults. The smoke child is detached, and one object named Yan2(Clone)
-	/// found anywhere in the scene is destroyed.
+	/// Restores pooled defaults. The car's own smoke child is detached and destroyed.
 	/// </summary>
 	public void resetAi(){
 		this.ai_yan=false;
@@ -241,11 +240,10 @@ public class AI : MonoBehaviour {
 		this.init_tag=false;
 		this.zha=0;
 		this.zha_time=0;
-		if (transform.FindChild("Yan2(Clone)")){
-			transform.FindChild("Yan2(Clone)").parent=null;
-		}
-		if (GameObject.Find("Yan2(Clone)")){
-			Destroy(GameObject.Find("Yan2(Clone)"));
+		Transform smoke = transform.FindChild("Yan2(Clone)");
+		if (smoke){
+			smoke.parent=null;
+			Destroy(smoke.gameObject);
 		}
 
 		transform.localRotation=Quaternion.Euler(0f,0f,0f);
