@@ -79,7 +79,7 @@ public class CarShower : MonoBehaviour
 
                     teached = true;
                 }
-                else if (Input.GetTouch(0).phase == TouchPhase.Ended)
+                else if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
                 {
                     teached = false;
                 }
