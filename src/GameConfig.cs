@@ -115,8 +115,12 @@ public class GameConfig : MonoBehaviour
     {
         if (ConfigInfo == null)
         {
-            ConfigInfo = new string[0];
+            ConfigInfo = new string[localData.Length];
             getLocalConfig();
+            for (int i = 0; i < localData.Length; i++)
+            {
+                ConfigInfo[i] = PlayerPrefs.GetString("CarModel" + (i + 1), localData[i]);
+            }
         }
         return ConfigInfo;
     }
