@@ -22,11 +22,11 @@ public class MusicManager : MonoBehaviour
         if (isMusic == false) {
             return;
         }
-        // Runs every frame, so the looping tracks restart as soon as they end; states 4-7 pick
-        // Canku, states 0-3 and 8 pick the main track, and other states start neither.
-        if (Player.gameState == 4 || Player.gameState == 5 || Player.gameState == 6 || Player.gameState == 7) {
+        // Runs every frame, so the looping tracks restart as soon as they end; the menu states pick
+        // Canku, the play states pick the main track, and other states start neither.
+        if (Player.gameState == Constant.State_Loding || Player.gameState == Constant.State_Select || Player.gameState == Constant.State_Main || Player.gameState == Constant.State_Score) {
 			instance.CanKu_Play ();
-		} else if (Player.gameState == 0 || Player.gameState == 1 || Player.gameState == 2 || Player.gameState == 3 || Player.gameState == 8) {
+		} else if (Player.gameState == Constant.State_Pause || Player.gameState == Constant.State_Normal || Player.gameState == Constant.State_Gameover || Player.gameState == Constant.State_Ready || Player.gameState == Constant.State_Reset) {
 			instance.Main_Bg_Sounds_Play ();
 		}
     }

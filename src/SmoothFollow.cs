@@ -41,8 +41,8 @@ public class SmoothFollow : MonoBehaviour {
         target = null;
     }
     void Update() {
-        // Menu transitions are only resolved for gameState values 4 to 7.
-        if (Player.gameState < 4 || Player.gameState > 7) {
+        // Menu transitions are only resolved for gameState values State_Loding to State_Score.
+        if (Player.gameState < Constant.State_Loding || Player.gameState > Constant.State_Score) {
             return;
         }
         // && binds tighter than ||. The view returns to main either when CanKu is playing at time
