@@ -70,7 +70,7 @@ public static class Program
             + "life: " + PlayerLife.life + "\n"
             + "run: score " + (int)Player.P_score + ", coins " + Player.P_coin + ", distance " + (int)Player.P_distance + "\n"
             + "saved coins: " + PlayerPrefs.GetInt("coins") + "\n"
-            + "car: " + CarShower.selecetIndex + (AssetsManager.carIsLock(CarShower.selecetIndex) ? " unlocked" : " locked") + "\n"
+            + "car: " + CarShower.selecetIndex + (AssetsManager.carIsUnLock(CarShower.selecetIndex) ? " unlocked" : " locked") + "\n"
             + "labels: " + labels + "\n"
             + "active: " + active + "\n"
             + "player car: " + (Player.player_car ? Player.player_car.transform.position.ToString() : "none") + "\n"

@@ -13,7 +13,7 @@ public class AssetsManager : MonoBehaviour {
 	/// <summary>
 	/// Returns unLock for that slot, and false for an empty slot.
 	/// </summary>
-	public static bool carIsLock(int index){
+	public static bool carIsUnLock(int index){
 		CarModel car = AssetsManager.carData[index];
 		if(car == null)
 			return false;

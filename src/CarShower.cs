@@ -164,7 +164,7 @@ public class CarShower : MonoBehaviour
 
     public void tweenCar(float _time)
     {
-        Debug.Log("carIsLock:   " + AssetsManager.carIsLock(selecetIndex));
+        Debug.Log("carIsUnLock:   " + AssetsManager.carIsUnLock(selecetIndex));
         Player.witch_Car = selecetIndex;
 
         for (int i = 1; i < count + 1; i++)

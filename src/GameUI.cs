@@ -357,7 +357,7 @@ public class GameUI : MonoBehaviour
         //设置金币
         CoinNum_label.text = PlayerPrefs.GetInt("coins")  + ("");
         //模型是否已经解锁
-        Price_label.text = AssetsManager.carIsLock(CarShower.selecetIndex) ? "" : "" + model.price;
+        Price_label.text = AssetsManager.carIsUnLock(CarShower.selecetIndex) ? "" : "" + model.price;
         //设置进度条
         Tiled_a.transform.localScale = new Vector3(int.Parse(model.life) * 52, Tiled_a.transform.localScale.y, Tiled_a.transform.localScale.z);
         Tiled_d.transform.localScale = new Vector3(int.Parse(model.aSpeed) * 52, Tiled_d.transform.localScale.y, Tiled_d.transform.localScale.z);
@@ -366,10 +366,10 @@ public class GameUI : MonoBehaviour
 		for (var i = 1; i <= 5; i++) {
 			if (i == CarShower.selecetIndex) {
 				//如果该车辆已解锁就显示开始
-				Play_Button.SetActiveRecursively (AssetsManager.carIsLock (i));
+				Play_Button.SetActiveRecursively (AssetsManager.carIsUnLock (i));
 				//否则显示购买与锁
-				Buy_Button.SetActiveRecursively (!AssetsManager.carIsLock (i));
-				Lock.SetActiveRecursively(!AssetsManager.carIsLock (i));
+				Buy_Button.SetActiveRecursively (!AssetsManager.carIsUnLock (i));
+				Lock.SetActiveRecursively(!AssetsManager.carIsUnLock (i));
 			}
 		}
     }

@@ -144,17 +144,17 @@ public class JobTests
         Game.Click("OnSelectNext");
         Game.Run(3.5f);
         Game.Click("OnSelectBuyClick");
-        Assert.True(AssetsManager.carIsLock(2));
+        Assert.True(AssetsManager.carIsUnLock(2));
         Assert.Equal(250, PlayerPrefs.GetInt("coins"));
         Assert.True(UI.Play_Button.active);
         Assert.Equal("", UI.Price_label.text);
         Game.Click("OnSelectNext");
         Game.Run(3.5f);
         Game.Click("OnSelectBuyClick");
-        Assert.False(AssetsManager.carIsLock(3));
+        Assert.False(AssetsManager.carIsUnLock(3));
         Assert.Equal(250, PlayerPrefs.GetInt("coins"));
         Game.Start(keepPrefs: true);
-        Assert.True(AssetsManager.carIsLock(2));
+        Assert.True(AssetsManager.carIsUnLock(2));
         Assert.Equal(2, CarShower.showIndex);
     }
 

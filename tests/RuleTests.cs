@@ -15,8 +15,8 @@ public class RuleTests
         PlayerPrefs.SetInt("topScore1", 900);
         GameConfig.getLocalConfig();
         GameConfig.checkTop(0, 0, 0);
-        Assert.True(AssetsManager.carIsLock(3));
-        Assert.False(AssetsManager.carIsLock(2));
+        Assert.True(AssetsManager.carIsUnLock(3));
+        Assert.False(AssetsManager.carIsUnLock(2));
         Assert.Equal(3, CarShower.showIndex);
         Assert.Equal("2000", AssetsManager.carData[3].price);
         Assert.Equal(new[] { 0, 900, 0 }, GameConfig.topScoreList.Take(3));
