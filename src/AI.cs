@@ -151,13 +151,13 @@ public class AI : MonoBehaviour {
 			return;
 		}
 
-		Transform aaa = transform.root;
-		Transform bbb = other.transform.root;
-		if (!aaa.gameObject.active)
+		Transform selfRoot = transform.root;
+		Transform otherRoot = other.transform.root;
+		if (!selfRoot.gameObject.active)
 			return;
-		if (!bbb.gameObject.active)
+		if (!otherRoot.gameObject.active)
 			return;
-		if (aaa.transform.position.z<bbb.transform.position.z){
+		if (selfRoot.transform.position.z<otherRoot.transform.position.z){
 			Destroy(this.gameObject);
 		}
 	}

@@ -96,24 +96,24 @@ public class AIManager : MonoBehaviour {
 	/// </summary>
 	public int getAiCate(){
 		rang_tag = Random.Range (1, 61);
-		int tt = 0;
+		int pick = 0;
 		if (Player.witch_Car==1){
 			if (Player.player_car.transform.GetComponent<Car>().gailv*60>=rang_tag){
 				return 0;
 			}
-			// tt is 1..3. With Victory_Time_player at 2 or more, tt 2 becomes index 4 or 5.
-			tt = Random.Range (1,4);
-			if (tt<=2){
+			// pick is 1..3. With Victory_Time_player at 2 or more, pick 2 becomes index 4 or 5.
+			pick = Random.Range (1,4);
+			if (pick<=2){
 				if (RoadManager.instance.Victory_Time_player>=2){
-					if (tt==2){
+					if (pick==2){
 						return Random.Range (4,6);
 					}
-					return tt;
+					return pick;
 				}else{
 					return 1;
 				}
 			}else{
-				return tt-1;
+				return pick-1;
 			}
 		}else if (Player.witch_Car == 2){
 			if (Player.player_car.transform.GetComponent<Car>().gailv*60>=rang_tag){
@@ -122,18 +122,18 @@ public class AIManager : MonoBehaviour {
 				}
 				return 1;
 			}else{
-				tt = Random.Range (2,5);
-				if (tt<=3){
+				pick = Random.Range (2,5);
+				if (pick<=3){
 					if (RoadManager.instance.Victory_Time_player>=2){
-						if (tt==2){
+						if (pick==2){
 							return Random.Range (5,6);
 						}
-						return tt;
+						return pick;
 					}else{
 						return 2;
 					}
 				}else{
-					return tt-1;
+					return pick-1;
 				}
 			}
 		}else if (Player.witch_Car == 3){
@@ -146,11 +146,11 @@ public class AIManager : MonoBehaviour {
 				}
 				return 2;
 			}else{
-				tt = Random.Range (3,6);
-				if (tt<=4){
+				pick = Random.Range (3,6);
+				if (pick<=4){
 					return 3;
 				}else{
-					return tt-1;
+					return pick-1;
 				}
 			}
 		}else if (Player.witch_Car == 4){
@@ -166,11 +166,11 @@ public class AIManager : MonoBehaviour {
 				}
 				return 3;
 			}else{
-				tt = Random.Range (4,7);
-				if (tt<=5){
+				pick = Random.Range (4,7);
+				if (pick<=5){
 					return 4;
 				}else{
-					return tt-1;
+					return pick-1;
 				}
 			}
 		}else if (Player.witch_Car == 5){

@@ -52,8 +52,8 @@ public class GameConfig : MonoBehaviour
             // The count is written as 3 here, but the stored count is what the read loop trusts,
             // so SortScore's fixed indices 0..2 need it to stay at least 3.
             PlayerPrefs.SetInt("topNum", 3);
-            int topNum2 = PlayerPrefs.GetInt("topNum");
-            for (int i = 0; i < topNum2; i++)
+            int topNum = PlayerPrefs.GetInt("topNum");
+            for (int i = 0; i < topNum; i++)
             {
                 PlayerPrefs.SetInt("topScore" + i,0);
                 PlayerPrefs.SetInt("topCoin" + i, 0);
@@ -139,11 +139,11 @@ public class GameConfig : MonoBehaviour
             for (int i = 1; i < localData.Length+1; i++)
             {                
                 // A missing key falls back to the built-in entry for that car.
-                var carName_0 = PlayerPrefs.GetString("CarModel" + i, localData[i-1]);
+                var carConfig = PlayerPrefs.GetString("CarModel" + i, localData[i-1]);
                     
                     var key = new char[] { '|' };
                     //切分
-                    var pdat = carName_0.Split(key);
+                    var pdat = carConfig.Split(key);
                     //创建车辆模型的对象
                     var model = new CarModel();
                     model.carName = pdat[0];
@@ -195,9 +195,9 @@ public class GameConfig : MonoBehaviour
         pdat[6] = "1";
         CarShower.showIndex = CarShower.selecetIndex;
         Debug.Log("showIndex" + CarShower.showIndex);
-        var config1 = pdat[0] + "|"+pdat[1]+"|"+pdat[2]+"|"+pdat[3]+
+        var unlockedConfig = pdat[0] + "|"+pdat[1]+"|"+pdat[2]+"|"+pdat[3]+
             "|" +pdat[4]+ "|" +pdat[5] +"|" +pdat[6] ;
-        localData[CarShower.selecetIndex-1] = config1;
+        localData[CarShower.selecetIndex-1] = unlockedConfig;
         //存储车辆信息
         PlayerPrefs.SetString("CarModel" + CarShower.selecetIndex, localData[CarShower.selecetIndex-1]);
 

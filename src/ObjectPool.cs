@@ -137,16 +137,16 @@ public class ObjectPool : MonoBehaviour
         if (tag.Split('_')[0] == "Road") {
 			// The second '_' part must parse as an integer from 1 to 4, or int.Parse or the array
 			// index throws. Example: "Road_3_a" goes to dics[3] and checks prefabs_Count[2].
-			int temp = int.Parse (tag.Split ('_') [1]);
+			int dicIndex = int.Parse (tag.Split ('_') [1]);
 			// The loop body always returns on its first pass, so this only guards the case where
 			// the matching prefab count is zero, and then the object is left parked but unlisted.
-			for (int j = 0; j < prefabs_Count[temp-1]; j++) {
-				if (dics [temp].TryGetValue( tag, out tmpList)) {
+			for (int j = 0; j < prefabs_Count[dicIndex-1]; j++) {
+				if (dics [dicIndex].TryGetValue( tag, out tmpList)) {
 					tmpList.Add (_obj);
 				} else {
 					tmpList = new List<GameObject> ();
 					tmpList.Add (_obj);
-					dics [temp].Add (tag, tmpList);
+					dics [dicIndex].Add (tag, tmpList);
 				}
 				return;
 			}
@@ -186,14 +186,14 @@ public class ObjectPool : MonoBehaviour
     /// </summary>
     public GameObject getObject(string _tag)
     {
-        int temp = 0;
+        int dicIndex = 0;
         if (_tag.Split('_')[0] == "Road") {
-			temp = int.Parse(_tag.Split('_')[1]);
+			dicIndex = int.Parse(_tag.Split('_')[1]);
 		}
 		if (_tag.Split ('_') [0] == "Item") {
-			temp = 5;
+			dicIndex = 5;
 		}
-		if (dics[temp].TryGetValue(_tag, out tmpList) && tmpList.Count > 1)
+		if (dics[dicIndex].TryGetValue(_tag, out tmpList) && tmpList.Count > 1)
 		{
 			obj = tmpList[0];
 			tmpList.RemoveAt(0);
@@ -202,7 +202,7 @@ public class ObjectPool : MonoBehaviour
 			return obj;
 		}
 
-		if (temp == 0)
+		if (dicIndex == 0)
         {
             foreach (GameObject _p in prefabs_AI)
             {
@@ -211,7 +211,7 @@ public class ObjectPool : MonoBehaviour
                     obj = (GameObject)Instantiate(_p, initLocation, Quaternion.identity);
                 }
             }
-		} else if (temp == 5)
+		} else if (dicIndex == 5)
         {
             foreach (GameObject _i in prefabs_Item)
             {
@@ -225,10 +225,10 @@ public class ObjectPool : MonoBehaviour
             // A road copy is instantiated only if the name has been pooled before. For an unknown
             // name, obj still holds the last object handled, and that object is renamed and
             // returned.
-            if (dics[temp].TryGetValue(_tag, out tmpList))
+            if (dics[dicIndex].TryGetValue(_tag, out tmpList))
             {
                 // Dictionary N is filled from prefabsRoad_N, matching the name part parsed above.
-                if (temp == 1)
+                if (dicIndex == 1)
                 {
                     foreach (GameObject _p in prefabsRoad_1)
                     {
@@ -238,7 +238,7 @@ public class ObjectPool : MonoBehaviour
                         }
                     }
                 }
-                if (temp == 2)
+                if (dicIndex == 2)
                 {
                     foreach (GameObject _p2 in prefabsRoad_2)
                     {
@@ -248,7 +248,7 @@ public class ObjectPool : MonoBehaviour
                         }
                     }
                 }
-                if (temp == 3)
+                if (dicIndex == 3)
                 {
                     foreach (GameObject _p3 in prefabsRoad_3)
                     {
@@ -258,7 +258,7 @@ public class ObjectPool : MonoBehaviour
                         }
                     }
                 }
-                if (temp == 4)
+                if (dicIndex == 4)
                 {
                     foreach (GameObject _p4 in prefabsRoad_4)
                     {

@@ -53,7 +53,7 @@ public class PP : MonoBehaviour {
 
             AI_Level = _other.transform.GetComponent<AI>().Level;
 			P_Level = _self.transform.GetComponent<Car>()._Level;
-            float str = other.relativeVelocity.magnitude;
+            float hitSpeed = other.relativeVelocity.magnitude;
             Debug.Log(contact.otherCollider.name);
             // A much stronger car (level 11, level 9 against a weaker player, or two or more
             // levels above the player) is marked knocked out, but it costs fuel when the front or
@@ -88,9 +88,9 @@ public class PP : MonoBehaviour {
 						PlayerLife.life += (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
 					}
 					if (_other.transform.GetComponent<AI>().Boom_tag == true) {
-						// str is the collision speed, so a faster impact gives a stronger push
+						// hitSpeed is the collision speed, so a faster impact gives a stronger push
 						// along z.
-						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (-35000f, 55000f, str * 600f), pos, ForceMode.Impulse);
+						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (-35000f, 55000f, hitSpeed * 600f), pos, ForceMode.Impulse);
 					}
                 }
                 else if (_other.forward.z > 0)
@@ -103,7 +103,7 @@ public class PP : MonoBehaviour {
 						PlayerLife.life += (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
 					}
 					if (_other.transform.GetComponent<AI>().Boom_tag == true) {
-						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (35000f, 55000f, str * 600f), pos, ForceMode.Impulse);
+						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (35000f, 55000f, hitSpeed * 600f), pos, ForceMode.Impulse);
 					}
                 }
                 _other.GetComponent<AI>().rate_tag = 1;
@@ -120,7 +120,7 @@ public class PP : MonoBehaviour {
 						PlayerLife.life += (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
 					}
 					if (_other.transform.GetComponent<AI>().Boom_tag == true) {
-						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (35000f, 55000f, str * 600f), pos, ForceMode.Impulse);
+						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (35000f, 55000f, hitSpeed * 600f), pos, ForceMode.Impulse);
 					}
                 }
                 else if (_other.forward.z > 0)
@@ -133,7 +133,7 @@ public class PP : MonoBehaviour {
 						PlayerLife.life += (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
 					}
 					if (_other.transform.GetComponent<AI>().Boom_tag == true) {
-						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (-35000f, 55000f, str * 600f), pos, ForceMode.Impulse);
+						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (-35000f, 55000f, hitSpeed * 600f), pos, ForceMode.Impulse);
 					}
                 }
                 _other.GetComponent<AI>().rate_tag = 2;
@@ -146,9 +146,9 @@ public class PP : MonoBehaviour {
 						_other.transform.GetComponent<AI>().Boom_tag = true;
 						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 						if (pos.x > _other.transform.position.x) {
-							_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (-25000f, 35000f, str * 1500f), pos, ForceMode.Impulse);
+							_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (-25000f, 35000f, hitSpeed * 1500f), pos, ForceMode.Impulse);
 						} else {
-							_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (25000f, 35000f, str * 1500f), pos, ForceMode.Impulse);
+							_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (25000f, 35000f, hitSpeed * 1500f), pos, ForceMode.Impulse);
 						}
 					} else {
 						// A weaker player hitting the front of oncoming traffic loses fuel, capped
@@ -168,11 +168,11 @@ public class PP : MonoBehaviour {
 					}
                     if (pos.x > _other.transform.position.x)
                     {
-                        _other.GetComponent<Rigidbody>().AddForceAtPosition(new Vector3(-35000f, 55000f, str * 600f), pos, ForceMode.Impulse);
+                        _other.GetComponent<Rigidbody>().AddForceAtPosition(new Vector3(-35000f, 55000f, hitSpeed * 600f), pos, ForceMode.Impulse);
                     }
                     else
                     {
-                        _other.GetComponent<Rigidbody>().AddForceAtPosition(new Vector3(35000f, 55000f, str * 600f), pos, ForceMode.Impulse);
+                        _other.GetComponent<Rigidbody>().AddForceAtPosition(new Vector3(35000f, 55000f, hitSpeed * 600f), pos, ForceMode.Impulse);
                     }
                 }
             }
@@ -184,9 +184,9 @@ public class PP : MonoBehaviour {
 						_other.transform.GetComponent<AI>().Boom_tag = true;
 						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 						if (pos.x > _other.transform.position.x) {
-							_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (0f, 35000f, str * 5000f), pos, ForceMode.Impulse);
+							_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (0f, 35000f, hitSpeed * 5000f), pos, ForceMode.Impulse);
 						} else {
-							_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (0f, 35000f, str * 5000f), pos, ForceMode.Impulse);
+							_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (0f, 35000f, hitSpeed * 5000f), pos, ForceMode.Impulse);
 						}
 					} else {
 						int life = (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
@@ -203,9 +203,9 @@ public class PP : MonoBehaviour {
 						PlayerLife.life += (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
 					}
 					if (pos.x > _other.transform.position.x) {
-						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (0f, 35000f, str * 5000f), pos, ForceMode.Impulse);
+						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (0f, 35000f, hitSpeed * 5000f), pos, ForceMode.Impulse);
 					} else {
-						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (0f, 35000f, str * 5000f), pos, ForceMode.Impulse);
+						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (0f, 35000f, hitSpeed * 5000f), pos, ForceMode.Impulse);
 					}
                 }
             }
