@@ -63,12 +63,12 @@ public class PP : MonoBehaviour {
                 _other.transform.GetComponent<AI>().Boom_tag = true;
                 if (contact.otherCollider.name == "BF")
                 {
-                    int life = (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
+                    int life = _other.transform.GetComponent<AI>().Oil_Make;
 					PlayerLife.life -= life > 200 ? 200 : life;
                 }
                 if (contact.otherCollider.name == "BH")
                 {
-                    int life = (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
+                    int life = _other.transform.GetComponent<AI>().Oil_Make;
 					PlayerLife.life -= life > 200 ? 200 : life;
                 }
                 return;
@@ -85,7 +85,7 @@ public class PP : MonoBehaviour {
 						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					} else {
 						_other.transform.GetComponent<AI>().Boom_tag = true;
-						PlayerLife.life += (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
+						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					}
 					if (_other.transform.GetComponent<AI>().Boom_tag == true) {
 						// hitSpeed is the collision speed, so a faster impact gives a stronger push
@@ -100,7 +100,7 @@ public class PP : MonoBehaviour {
 						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					} else {
 						_other.transform.GetComponent<AI>().Boom_tag = true;
-						PlayerLife.life += (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
+						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					}
 					if (_other.transform.GetComponent<AI>().Boom_tag == true) {
 						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (35000f, 55000f, hitSpeed * 600f), pos, ForceMode.Impulse);
@@ -117,7 +117,7 @@ public class PP : MonoBehaviour {
 						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					} else {
 						_other.transform.GetComponent<AI>().Boom_tag = true;
-						PlayerLife.life += (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
+						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					}
 					if (_other.transform.GetComponent<AI>().Boom_tag == true) {
 						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (35000f, 55000f, hitSpeed * 600f), pos, ForceMode.Impulse);
@@ -130,7 +130,7 @@ public class PP : MonoBehaviour {
 						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					} else {
 						_other.transform.GetComponent<AI>().Boom_tag = true;
-						PlayerLife.life += (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
+						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					}
 					if (_other.transform.GetComponent<AI>().Boom_tag == true) {
 						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (-35000f, 55000f, hitSpeed * 600f), pos, ForceMode.Impulse);
@@ -153,7 +153,7 @@ public class PP : MonoBehaviour {
 					} else {
 						// A weaker player hitting the front of oncoming traffic loses fuel, capped
 						// at 200, and the AI is not knocked out.
-						int life = (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
+						int life = _other.transform.GetComponent<AI>().Oil_Make;
 						PlayerLife.life -= life > 200 ? 200 : life;
 					}
                 }
@@ -164,7 +164,7 @@ public class PP : MonoBehaviour {
 						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					} else {
 						_other.transform.GetComponent<AI>().Boom_tag = true;
-						PlayerLife.life += (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
+						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					}
                     if (pos.x > _other.transform.position.x)
                     {
@@ -189,7 +189,7 @@ public class PP : MonoBehaviour {
 							_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (0f, 35000f, hitSpeed * 5000f), pos, ForceMode.Impulse);
 						}
 					} else {
-						int life = (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
+						int life = _other.transform.GetComponent<AI>().Oil_Make;
 						PlayerLife.life -= life > 200 ? 200 : life;
 					}
                 }
@@ -200,7 +200,7 @@ public class PP : MonoBehaviour {
 						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					} else {
 						_other.transform.GetComponent<AI>().Boom_tag = true;
-						PlayerLife.life += (int)(_other.transform.GetComponent<AI>().Oil_Make * 1f);
+						PlayerLife.life += _other.transform.GetComponent<AI>().Oil_Make;
 					}
 					if (pos.x > _other.transform.position.x) {
 						_other.GetComponent<Rigidbody>().AddForceAtPosition (new Vector3 (0f, 35000f, hitSpeed * 5000f), pos, ForceMode.Impulse);
