@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on, where a fault would hide.</summary>
+/// <summary>The rules that the game rests on, where a fault would hide.</summary>
 public class RuleTests
 {
     [Fact]

@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of the game, played through example's scene.</summary>
-public class JobTests
+/// <summary>One test for each thing the game does, played through example's scene.</summary>
+public class PlayTests
 {
     static GameUI UI { get { return GameUI.instance; } }
     static Transform CarTransform { get { return Player.player_car.transform; } }
