@@ -18,11 +18,11 @@ public class GoldSprite : MonoBehaviour {
 	void Start () {
 		curPoint = new Vector2(transform.position.x,transform.position.y);
 		isShowCoin = true;
+		targetPoint = new Vector2(Screen.width - 0.75f*Screen.width,
+		                          Screen.height - 0.041666668f*Screen.height);
 	}
 	
 	void Update(){
-		targetPoint = new Vector2(Screen.width - 0.75f*Screen.width,
-		                          Screen.height - 0.041666668f*Screen.height);
 		// Destroyed once within 15 pixels of the target.
 		if(Vector2.Distance(curPoint,targetPoint) <= 15){			
 			Destroy(gameObject);

@@ -17,10 +17,10 @@ public class OilSprite : MonoBehaviour {
 	void Start () {
 		curPoint = new Vector2 (this.transform.position.x, this.transform.position.y);
 		isShowCoin = true;
+		targetPoint = new Vector2 (Screen.width - 0.1f * Screen.width, Screen.height - 0.052083332f * Screen.height);
 	}
 	
 	void Update () {
-		targetPoint = new Vector2 (Screen.width - 0.1f * Screen.width, Screen.height - 0.052083332f * Screen.height);
 		if (Vector2.Distance (curPoint, targetPoint) <= 15f) {
 			Destroy (gameObject);
 		}
